@@ -34,8 +34,9 @@ public class AttackPanel : SingletonCO<AttackPanel>
     //At the end of the Countdown
     void InitPlayers()
     {
-        // Targets use the PlayerList index, so the local player's slot stays hidden and other
-        // players keep their list position.
+        // The other players fill the target slots in their PlayerList order, so Action2..4 reach
+        // all three.
+        int slot = 0;
         for (int i = 0; i < Photon.Pun.PhotonNetwork.PlayerList.Length; i++)
         {
             Player currentPlayer = Photon.Pun.PhotonNetwork.PlayerList[i];
@@ -43,8 +44,9 @@ public class AttackPanel : SingletonCO<AttackPanel>
             //If it's not me
             if (currentPlayer.ActorNumber != Photon.Pun.PhotonNetwork.LocalPlayer.ActorNumber)
             {
-                _attackedTargets[i].gameObject.SetActive(true);
-                _attackedTargets[i].SetPlayer(currentPlayer);
+                _attackedTargets[slot].gameObject.SetActive(true);
+                _attackedTargets[slot].SetPlayer(currentPlayer);
+                slot++;
             }
         }
     }

@@ -100,6 +100,22 @@ public class EngineerController : SingletonCO<EngineerController>
         {
             NextProblem();
         }
+
+        if (SingletonCO<LocalInputManager>.Instance.Engineer.Action1.WasPressed)
+        {
+            StartRepair();
+        }
+    }
+
+    private void StartRepair()
+    {
+        // A repair starts only with no mini-game open and the attack panel closed.
+        if (SingletonCO<AttackPanel>.Instance._isOpen || HasMiniGameOpen)
+        {
+            return;
+        }
+
+        _reparatorPanel.StartRepair();
     }
 
     private void OpenCloseAttackPanel()

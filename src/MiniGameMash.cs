@@ -113,9 +113,8 @@ public class MiniGameMash : MiniGameRepair
         _leftMash.sprite = left._spriteButton;
         _rightMash.sprite = right._spriteButton;
 
-        // Sets the field directly, so the highlight scales keep their previous state until the
-        // first press.
-        _waitLeft = true;
+        // Through the property, so the left button, which is awaited first, is the enlarged one.
+        WaitLeft = true;
 
         // levelProblem starts at 1 and indexes _mashByLevels: with 20 presses for a level, each
         // press adds 5.

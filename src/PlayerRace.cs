@@ -12,7 +12,7 @@ public class PlayerRace : MonoBehaviourPun, System.IComparable<PlayerRace>
     public string UserId;
     public bool IsMasterClient;
 
-    public Car car;
+    public BuddyController car;
 
     public int CompleteLapsNumber;
     public int TriggerNumber;

@@ -1,0 +1,6 @@
+public enum GameSituation
+{
+    WaitingPlayers,
+    CountDown,
+    Racing
+}

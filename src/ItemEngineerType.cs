@@ -1,0 +1,5 @@
+public enum ItemEngineerType
+{
+    IE_Boulon,
+    IE_Key
+}

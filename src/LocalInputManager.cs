@@ -1,0 +1,6 @@
+using InControl;
+
+public class LocalInputManager : SingletonCO<LocalInputManager>
+{
+    public InputDevice Engineer => InputManager.ActiveDevice;
+}
