@@ -139,7 +139,7 @@ public class RaceScene
         => Set(new GameObject(name).AddComponent<T>(), fields);
 
     // Unity's loader: gives a component the values of its serialized fields.
-    static T Set<T>(T component, params (string field, object value)[] fields) where T : Component
+    public static T Set<T>(T component, params (string field, object value)[] fields) where T : Component
     {
         const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
         foreach (var (field, value) in fields)

@@ -37,13 +37,8 @@ public abstract class SceneTest
     protected static ItemEngineer Item => UnityEngine.Object.FindObjectOfType<ItemEngineer>();
     protected static PlayerRace Racer(int actor) => SingletonCO<RaceHandler>.Instance.playersSorted.First(p => p.ActorNumber == actor);
 
-    protected static object Field(object target, string name, object value = null)
-    {
-        FieldInfo field = target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-        if (value != null)
-            field.SetValue(target, value);
-        return field.GetValue(target);
-    }
+    protected static object Field(object target, string name)
+        => target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
 }
 
 // Records the attack RPCs that reach a car.
@@ -203,8 +198,7 @@ public class JobTests : SceneTest
         GameObject background = new GameObject("Background");
         RawImage image = background.AddComponent<RawImage>();
         ScrollUVImage scroll = background.AddComponent<ScrollUVImage>();
-        Field(scroll, "_rawImage", image);
-        Field(scroll, "_scrollSpeed", new Vector2(2, -1));
+        RaceScene.Set(scroll, ("_rawImage", image), ("_scrollSpeed", new Vector2(2, -1)));
 
         Engine.Step(0.5f);
 

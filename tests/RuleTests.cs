@@ -15,13 +15,13 @@ public class RuleTests : SceneTest
         Run("press RightTrigger");
         Assert.False(Panel._isOpen);
         Engineer.HasMiniGameOpen = false;
-        Field(Panel, "_coolDown", 0f);
+        RaceScene.Set(Panel, ("_coolDown", 0f));
         Run("press RightTrigger");
         Assert.False(Panel._isOpen);
 
         Run("wait 5", "press RightTrigger");
         Assert.True(Panel._isOpen);
-        Field(Panel, "_coolDown", 0f);
+        RaceScene.Set(Panel, ("_coolDown", 0f));
         Run("press RightTrigger");
         Assert.True(Panel._isOpen);
         Run("wait 5");
