@@ -38,6 +38,7 @@ public class JaugeSpeed : MonoBehaviour
         //Rotate arrow
         _rootArrow.localRotation = Quaternion.Euler(0, 0, _startAngle - rotateValue);
         //Update visually speed level
+        LevelSpeed = 0;
         for (int i = 0; i < _limitSpeeds.Count; i++)
         {
             if (_currentSpeed >= _limitSpeeds[i])

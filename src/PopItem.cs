@@ -37,9 +37,11 @@ public class PopItem : MonoBehaviour
 
             if (_timerSpawn <= 0)
             {
+                // Cleared before the spawn, which sets it back when no entry is picked, so the timer
+                // keeps running and the spawner tries again.
+                _itemTriggered = false;
                 SpawnItem();
                 _timerSpawn = Random.Range(BasicDelayBetweenSpawns.x, BasicDelayBetweenSpawns.y);
-                _itemTriggered = false;
             }
         }
     }
@@ -54,6 +56,7 @@ public class PopItem : MonoBehaviour
         if (prefabItemEngineer == null)
         {
             Debug.LogError("Can't Spawn EngineerItem");
+            _itemTriggered = true;
             return;
         }
 

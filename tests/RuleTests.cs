@@ -52,7 +52,7 @@ public class RuleTests : SceneTest
     }
 
     [Fact]
-    public void PopItem_ARollThatNoWeightCoversSpawnsNothing()
+    public void PopItem_ARollThatNoWeightCoversSpawnsNothingAndTheSpawnerTriesAgain()
     {
         Scene.PopItem.AllItemProbas.ForEach(p => p.SpawnProba = 0);
 
@@ -61,6 +61,9 @@ public class RuleTests : SceneTest
 
         Assert.Null(Item);
         Assert.Contains("Can't Choose an ItemProba in PopItem", Log.ToString());
+        Scene.PopItem.AllItemProbas[0].SpawnProba = 100;
+        Run("wait 8");
+        Assert.NotNull(Item);
     }
 
     [Fact]
