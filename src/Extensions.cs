@@ -41,7 +41,7 @@ static class Colors
     /// <summary>
     /// Takes 0..255 channels: FromRGB(255, 19, 73) gives about (1, 0.075, 0.286, 1).
     /// </summary>
-    static public Color FromRGB(int r, int g, int b, int a = 255) => new Color((float)r / 255f, (float)g / 255f, (float)b / 255f, (float)a / 255f);
+    static public Color FromRGB(int r, int g, int b, int a = 255) => new Color(r / 255f, g / 255f, b / 255f, a / 255f);
 
     static public Color CommonGreen = FromRGB(109, 199, 255);
     static public Color RareBlue = FromRGB(50, 180, 255);

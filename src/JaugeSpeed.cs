@@ -29,11 +29,11 @@ public class JaugeSpeed : MonoBehaviour
         {
             return;
         }
-        // Measures the local car's rigidbody speed; velocity.magnitude is already non-negative.
-        _currentSpeed = Mathf.Abs(SingletonCO<GameDatas>.Instance.LocalPlayer._rigidbody.velocity.magnitude);
+        // Measures the local car's rigidbody speed.
+        _currentSpeed = SingletonCO<GameDatas>.Instance.LocalPlayer._rigidbody.velocity.magnitude;
         // Needle angle scales linearly: at half _maxSpeed with _maxAngle 180, it turns 90 degrees
         // from the start angle.
-        float rotateValue = (_currentSpeed / _maxSpeed); ;
+        float rotateValue = _currentSpeed / _maxSpeed;
         rotateValue *= _maxAngle;
         //Rotate arrow
         _rootArrow.localRotation = Quaternion.Euler(0, 0, _startAngle - rotateValue);

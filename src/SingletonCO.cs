@@ -8,7 +8,7 @@ public abstract class SingletonCO<T> : MonoBehaviour where T : MonoBehaviour
     /// <summary>
     /// Returns the instance registered in Awake, or null before any Awake has run.
     /// </summary>
-    public static T Instance => s_Instance == null ? ((T)null) : s_Instance;
+    public static T Instance => s_Instance == null ? null : s_Instance;
 
     private T DestroyAndReturn()
     {
